@@ -1,0 +1,24 @@
+namespace UwpToolUpgrader.Model.Management.Rule.Deserializer.V02
+{
+   using Newtonsoft.Json;
+
+   /// <summary>
+   /// Turns the JSON rules text into a RuleVersion with Newtonsoft.Json.
+   /// </summary>
+   public class RuleDeserializer : IRuleDeserializer
+   {
+      public string _fileVersionStr;
+
+      public RuleDeserializer(string fileVersionStr)
+      {
+         _fileVersionStr = fileVersionStr;
+      }
+
+      public RuleVersion Deserializer()
+      {
+         // JSON text "null" or an empty string gives a null result.
+         var ruleVersion = JsonConvert.DeserializeObject<RuleVersion>(_fileVersionStr);
+         return ruleVersion;
+      }
+   }
+}

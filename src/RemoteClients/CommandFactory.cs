@@ -1,0 +1,15 @@
+using UwpToolUpgrader.Model.RemoteClients.WinScp.Commands;
+
+namespace UwpToolUpgrader.Model.RemoteClients {
+    public static class CommandFactory {
+        public static ISessionCommand GetFilesCommand(string remotePath,
+                                                      string uploadToLocalPath,
+                                                      bool removeRemoteFiles) {
+            return new GetFiles {
+                SftpPath = remotePath,
+                UploadToLocalPath = uploadToLocalPath,
+                RemoveRemoteFiles = removeRemoteFiles
+            };
+        }
+    }
+}
