@@ -11,5 +11,11 @@ namespace UwpToolUpgrader.Model.RemoteClients {
                 RemoveRemoteFiles = removeRemoteFiles
             };
         }
+
+        public static ISessionCommand ListDirectoryCommand(string remoteDirectory) {
+            return new ListDirectory {
+                RemoteDirectoryToList = remoteDirectory
+            };
+        }
     }
 }

@@ -1,0 +1,5 @@
+namespace UwpToolUpgrader.Model.Interfaces {
+    public interface IResettable {
+        void Reset();
+    }
+}

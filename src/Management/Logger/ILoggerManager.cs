@@ -1,0 +1,7 @@
+namespace UwpToolUpgrader.Model.Management.Logger
+{
+   public interface ILoggerManager
+   {
+      TokenResponse ProcessToken(TokenRequest token);
+   }
+}

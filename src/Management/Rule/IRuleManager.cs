@@ -1,0 +1,7 @@
+namespace UwpToolUpgrader.Model.Management.Rule
+{
+   public interface IRuleManager
+   {
+      TokenResponse ProcessToken(TokenRequest token);
+   }
+}

@@ -1,0 +1,5 @@
+namespace UwpToolUpgrader.Model.RemoteClients {
+    public interface ISessionCommand {
+        ISessionCommandOutput CommandOutput { get; }
+    }
+}

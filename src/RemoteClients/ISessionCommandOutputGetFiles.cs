@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+namespace UwpToolUpgrader.Model.RemoteClients {
+    public interface ISessionCommandOutputGetFiles : ISessionCommandOutput {
+        IList<string> DownloadedLocalFiles { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace UwpToolUpgrader.Model.ToolVersion
+{
+    public enum ToolVersionType
+    {
+        UWP3TOOL
+    }
+}
