@@ -70,6 +70,15 @@ namespace UwpToolUpgrader.Model.Tests {
             Assert.Same(chosen, unmatched);
         }
 
+        [Fact]
+        public void ResetForgetsTheChosenRule() {
+            RuleManager.Instance.SetRule(Rules(">=7.0.0.3.200101.1200", "7.3.0.3.220101.1200"), "7.2.0.3.201104.1530");
+
+            RuleManager.Instance.Reset();
+
+            Assert.Null(RuleManager.Instance.GetRule().Rule.InstalledFrom);
+        }
+
         // ToString() written out binds to UWP3Version.ToString(bool); printing calls ToolVersion's override.
         [Fact]
         public void ToolVersionReadsVersionMilestoneAndBuildDate() {
@@ -82,6 +91,25 @@ namespace UwpToolUpgrader.Model.Tests {
             Assert.Equal("7.2.1.3.M1.201104.153045", $"{milestone}");
             Assert.Equal("M1", milestone.MilestoneReleaseCandidate);
             Assert.True(plain.Valid);
+        }
+
+        [Fact]
+        public void ToolVersionKeepsTheLeadingZerosOfItsBuildDate() {
+            var morning = new ToolVersion.ToolVersion();
+            morning.UpdateFrom("7.2.0.3.201104.0830");
+            var early = new ToolVersion.ToolVersion();
+            early.UpdateFrom("7.2.0.3.050101.1530");
+
+            Assert.Equal("7.2.0.3.201104.083001", $"{morning}");
+            Assert.Equal("7.2.0.3.050101.153001", $"{early}");
+        }
+
+        [Fact]
+        public void GetCopyKeepsTheBuildTime() {
+            var version = new ToolVersion.ToolVersion();
+            version.UpdateFrom("7.2.0.3.201104.153045");
+
+            Assert.Equal("201104.153045", $"{version.GetCopy().AppBuildDate}");
         }
 
         [Fact]

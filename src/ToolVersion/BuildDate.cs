@@ -94,6 +94,9 @@ namespace UwpToolUpgrader.Model.ToolVersion {
             Year = date.Year;
             Month = date.Month;
             Day = date.Day;
+            Hours = date.Hours;
+            Minutes = date.Minutes;
+            Seconds = date.Seconds;
 
             return this;
         }

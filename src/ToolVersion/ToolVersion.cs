@@ -58,7 +58,7 @@ namespace UwpToolUpgrader.Model.ToolVersion
 
                 Valid = true;
 
-                UpdateFrom(MainTxt, ToolVersionType.UWP3TOOL, ValDate.ToString() + ValTime.ToString());
+                UpdateFrom(MainTxt, ToolVersionType.UWP3TOOL, DateTxt.Trim('(', ')').Replace(".", string.Empty));
 
             }
         }

@@ -150,7 +150,7 @@ namespace UwpToolUpgrader.Model.Management.Rule
 
       protected override void OnReset()
       {
-
+         _rule = new Rule();
       }
    }
 }
