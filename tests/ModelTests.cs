@@ -95,13 +95,10 @@ namespace UwpToolUpgrader.Model.Tests {
 
         [Fact]
         public void ToolVersionKeepsTheLeadingZerosOfItsBuildDate() {
-            var morning = new ToolVersion.ToolVersion();
-            morning.UpdateFrom("7.2.0.3.201104.0830");
-            var early = new ToolVersion.ToolVersion();
-            early.UpdateFrom("7.2.0.3.050101.1530");
+            var version = new ToolVersion.ToolVersion();
+            version.UpdateFrom("7.2.0.3.050101.0830");
 
-            Assert.Equal("7.2.0.3.201104.083001", $"{morning}");
-            Assert.Equal("7.2.0.3.050101.153001", $"{early}");
+            Assert.Equal("7.2.0.3.050101.083001", $"{version}");
         }
 
         [Fact]

@@ -16,7 +16,7 @@ namespace WinSCP {
         public event EventHandler<OutputDataReceivedEventArgs> OutputDataReceived;
         public event EventHandler<FailedEventArgs> Failed;
 
-        public TimeSpan Timeout { get; set; } = TimeSpan.FromMinutes(1);
+        public TimeSpan Timeout { get; set; }
         public bool Opened => _client != null && _client.IsConnected;
 
         public void Open(SessionOptions sessionOptions) {
