@@ -40,8 +40,7 @@ namespace UwpToolUpgrader.Model.Helpers {
                 return;
             }
             try {
-                var fileStr = File.ReadAllText(path);
-                fileVersionStr = fileStr;
+                fileVersionStr = File.ReadAllText(path);
                 error = false;
             }
             catch (Exception e) {

@@ -9,8 +9,7 @@ namespace UwpToolUpgrader.Model.RemoteClients {
                 SftpPath = remoteDirectory,
                 UploadToLocalPath = localDirectory
             };
-            var cmd = rc.ExecuteBatchCommand(command).CommandOutput as ISessionCommandOutputGetFiles;
-            return cmd;
+            return rc.ExecuteBatchCommand(command).CommandOutput as ISessionCommandOutputGetFiles;
         }
 
         public static ISessionCommandOutputFileExists FileExists(this IRemoteClient rc,
@@ -18,8 +17,7 @@ namespace UwpToolUpgrader.Model.RemoteClients {
             var command = new FileExists {
                 SftpPath = remoteDirectory
             };
-            var cmd = rc.ExecuteBatchCommand(command).CommandOutput as ISessionCommandOutputFileExists;
-            return cmd;
+            return rc.ExecuteBatchCommand(command).CommandOutput as ISessionCommandOutputFileExists;
         }
     }
 }

@@ -140,8 +140,7 @@ namespace UwpToolUpgrader.Model.ToolVersion
             var target = "Target".ToNamedGroupRegExp();
             var image = "Image".ToNamedGroupRegExp();
             var milestoneReleaseCandidate = "MilestoneReleaseCandidate".ToNamedGroupRegExp("(M|RC)");
-            var regex = $@"{major}\.{minor}\.{update}\.{target}(\.{milestoneReleaseCandidate})?";
-            return regex;
+            return $@"{major}\.{minor}\.{update}\.{target}(\.{milestoneReleaseCandidate})?";
         }
 
         private static UWP3Version ParseVersion7x(string fullVersionString)
@@ -190,8 +189,7 @@ namespace UwpToolUpgrader.Model.ToolVersion
             var minor = "Minor".ToNamedGroupRegExp();
             var target = "Target".ToNamedGroupRegExp();
             var appBuildDate = "AppBuildDate".ToNamedGroupRegExp();
-            var regex = $@"{major}\.{minor}\.{target}\.{appBuildDate}";
-            return regex;
+            return $@"{major}\.{minor}\.{target}\.{appBuildDate}";
         }
 
         public void CopyFrom(UWP3Version version)

@@ -29,7 +29,7 @@ namespace UwpToolUpgrader.Model.RemoteClients.WinScp {
         }
 
         private void OnSessionFileTransferProgress(object sender, FileTransferProgressEventArgs e) {
-            var progress = System.Convert.ToInt32(e.FileProgress * 100);
+            var progress = Convert.ToInt32(e.FileProgress * 100);
             if (_lastProgress == progress) {
                 return;
             }
@@ -142,7 +142,6 @@ namespace UwpToolUpgrader.Model.RemoteClients.WinScp {
                 session.OutputDataReceived += OnSessionOutputDataReceived;
                 session.Failed += OnSessionFailed;
                 session.Timeout = WinScpFactory.GetTimeoutTimespan(this);
-                var transferOptions = WinScpFactory.GetTransferOptions();
                 var sessionOptions = WinScpFactory.GetSessionOptions(this);
 
                 try {

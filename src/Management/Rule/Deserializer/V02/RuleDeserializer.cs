@@ -17,8 +17,7 @@ namespace UwpToolUpgrader.Model.Management.Rule.Deserializer.V02
       public RuleVersion Deserializer()
       {
          // JSON text "null" or an empty string gives a null result.
-         var ruleVersion = JsonConvert.DeserializeObject<RuleVersion>(_fileVersionStr);
-         return ruleVersion;
+         return JsonConvert.DeserializeObject<RuleVersion>(_fileVersionStr);
       }
    }
 }
