@@ -3,11 +3,11 @@ using UwpToolUpgrader.Model.RemoteClients.WinScp.Commands;
 namespace UwpToolUpgrader.Model.RemoteClients {
     public static class CommandFactory {
         public static ISessionCommand GetFilesCommand(string remotePath,
-                                                      string uploadToLocalPath,
+                                                      string downloadToLocalPath,
                                                       bool removeRemoteFiles) {
             return new GetFiles {
                 SftpPath = remotePath,
-                UploadToLocalPath = uploadToLocalPath,
+                DownloadToLocalPath = downloadToLocalPath,
                 RemoveRemoteFiles = removeRemoteFiles
             };
         }

@@ -7,7 +7,7 @@ namespace UwpToolUpgrader.Model.RemoteClients {
                                                              string localDirectory) {
             var command = new GetFiles {
                 SftpPath = remoteDirectory,
-                UploadToLocalPath = localDirectory
+                DownloadToLocalPath = localDirectory
             };
             return rc.ExecuteBatchCommand(command).CommandOutput as ISessionCommandOutputGetFiles;
         }

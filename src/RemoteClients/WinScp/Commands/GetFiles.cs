@@ -24,7 +24,7 @@ namespace UwpToolUpgrader.Model.RemoteClients.WinScp.Commands
       }
 
       public string SftpPath { get; set; }
-      public string UploadToLocalPath { get; set; }
+      public string DownloadToLocalPath { get; set; }
       public bool RemoveRemoteFiles { get; set; }
       
       protected override void OnExecuteInSession(Session session)
@@ -33,7 +33,7 @@ namespace UwpToolUpgrader.Model.RemoteClients.WinScp.Commands
          // A backslash is added so WinSCP treats the local path as a directory, and files keep
          // their remote names.
          TransferOperationResult transferResult = session.GetFiles(SftpPath,
-            UploadToLocalPath + @"\", RemoveRemoteFiles, transferOptions);
+            DownloadToLocalPath + @"\", RemoveRemoteFiles, transferOptions);
 
          if (!transferResult.IsSuccess)
          {
