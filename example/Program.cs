@@ -11,18 +11,18 @@ using UwpToolUpgrader.Model.RemoteClients.WinScp;
 namespace UwpToolUpgrader.Example {
     /// <summary>
     /// Prints the update rule for an installed version, from a local rules file or, when the server's
-    /// host, port, user and password follow, from a rules file fetched over SFTP.
+    /// host, port, user, password and host key fingerprint follow, from a rules file fetched over SFTP.
     /// </summary>
     public static class Program {
         private static LoggerManager _logger => LoggerManager.Instance;
 
         public static int Main(string[] args) {
-            if (args.Length != 2 && args.Length != 6) {
-                Console.Error.WriteLine("Usage: RULES_FILE INSTALLED_VERSION [HOST PORT USER PASSWORD]");
+            if (args.Length != 2 && args.Length != 7) {
+                Console.Error.WriteLine("Usage: RULES_FILE INSTALLED_VERSION [HOST PORT USER PASSWORD HOST_KEY_FINGERPRINT]");
                 return 2;
             }
 
-            var rulesFile = args.Length == 6 ? Download(args) : args[0];
+            var rulesFile = args.Length == 7 ? Download(args) : args[0];
             FileHelper.GetStringFromFile(rulesFile, out var rulesText, out var error);
             if (error) {
                 _logger.AddLogError($"Cannot read the rules file {args[0]}");
@@ -37,7 +37,7 @@ namespace UwpToolUpgrader.Example {
 
         private static string Download(string[] args) {
             RemoteClient client = new RemoteClientBuilder().Hostname(args[2]).Port(int.Parse(args[3]))
-                .UserName(args[4]).Password(args[5]).MinutesTimeOut(1);
+                .UserName(args[4]).Password(args[5]).HostKeyFingerprint(args[6]).MinutesTimeOut(1);
             _logger.AddLogInfo($"Checking {args[0]} on {args[2]}:{args[3]}");
             if (!client.FileExists(args[0]).Exists) {
                 _logger.AddLogError($"The remote file {args[0]} does not exist");

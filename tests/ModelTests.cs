@@ -94,6 +94,17 @@ namespace UwpToolUpgrader.Model.Tests {
         }
 
         [Fact]
+        public void ToolVersionReadsABuildDateWithoutTime() {
+            var plain = new ToolVersion.ToolVersion();
+            plain.UpdateFrom("7.2.0.3.201104");
+            var milestone = new ToolVersion.ToolVersion();
+            milestone.UpdateFrom("7.2.1.3.M1.201104");
+
+            Assert.Equal("7.2.0.3.201104.010101", $"{plain}");
+            Assert.Equal("7.2.1.3.M1.201104.010101", $"{milestone}");
+        }
+
+        [Fact]
         public void ToolVersionKeepsTheLeadingZerosOfItsBuildDate() {
             var version = new ToolVersion.ToolVersion();
             version.UpdateFrom("7.2.0.3.050101.0830");
@@ -153,6 +164,8 @@ namespace UwpToolUpgrader.Model.Tests {
             Assert.Equal("found", qualifiers[new ElementQualifier(2, "tOOL")]);
             Assert.Equal(72, "v7a2".GetStringNumber());
             Assert.Equal(0, "none".GetStringNumber());
+            Assert.Equal(3, "3\u00bd".GetStringNumber());
+            Assert.Equal(int.MaxValue, "v12345678901".GetStringNumber());
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Renci.SshNet;
 using UwpToolUpgrader.Model.RemoteClients;
 using UwpToolUpgrader.Model.RemoteClients.WinScp;
@@ -10,7 +11,8 @@ using Xunit;
 namespace UwpToolUpgrader.Model.Tests {
     /// <summary>
     /// Runs against the SFTP server that scripts/start-sftp-server.sh starts; the settings default to
-    /// that script's. Each test gets a remote folder holding a.txt and b.txt, and a local folder.
+    /// that script's. Each test gets a remote folder holding a.txt and b.txt, and a local folder, and
+    /// a client expecting the host key that the test's own connection to the server receives.
     /// </summary>
     public class RemoteClientTests : IDisposable {
         private static readonly string Host = Environment.GetEnvironmentVariable("SFTP_HOST") ?? "127.0.0.1";
@@ -24,6 +26,7 @@ namespace UwpToolUpgrader.Model.Tests {
         private readonly RemoteClient _client = new RemoteClientBuilder().Hostname(Host).Port(Port).UserName(User).Password(Password).MinutesTimeOut(1);
 
         public RemoteClientTests() {
+            _server.HostKeyReceived += (sender, e) => _client.HostKeyFingerprint = "SHA256:" + e.FingerPrintSHA256;
             _server.Connect();
             _server.CreateDirectory(_remoteFolder);
             _server.WriteAllText(_remoteFolder + "/a.txt", "alpha");
@@ -93,6 +96,21 @@ namespace UwpToolUpgrader.Model.Tests {
 
             Assert.Equal(new[] { Local("a.txt") }, first.DownloadedLocalFiles);
             Assert.Equal(new[] { Local("b.txt") }, second.DownloadedLocalFiles);
+        }
+
+        [Fact]
+        public void SessionProcessWithAnotherHostKeyReportsTheErrorAndReturns() {
+            var states = new List<RemoteClientStateChangedEventArgs>();
+            _client.StateChanged += (sender, e) => states.Add(e);
+            _client.HostKeyFingerprint = "SHA256:" + new string('A', 43);
+
+            _client.SessionStart();
+            var processing = Task.Run(() => _client.SessionProcess(CommandFactory.GetFilesCommand(_remoteFolder + "/a.txt", _localFolder, false)));
+
+            Assert.True(processing.Wait(TimeSpan.FromMinutes(1)));
+            Assert.Empty(((ISessionCommandOutputGetFiles)processing.Result).DownloadedLocalFiles);
+            Assert.Contains(states, s => s.State == RemoteClientStateChangedEventArgs.States.Error);
+            Assert.False(File.Exists(Local("a.txt")));
         }
 
         [Fact]

@@ -9,9 +9,9 @@ namespace UwpToolUpgrader.Model.Extensions {
             if (string.IsNullOrEmpty(str)) {
                 return 0;
             }
-            char[] digitsOnlyChars = (from c in str where char.IsNumber(c) select c).ToArray();
+            char[] digitsOnlyChars = (from c in str where char.IsAsciiDigit(c) select c).ToArray();
             string digitsOnlyString = new string(digitsOnlyChars);
-            return digitsOnlyString.Length == 0 ? 0 : Convert.ToInt32(digitsOnlyString);
+            return digitsOnlyString.Length == 0 ? 0 : int.TryParse(digitsOnlyString, out var number) ? number : int.MaxValue;
         }
 
         #endregion Public methods

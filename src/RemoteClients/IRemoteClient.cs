@@ -8,6 +8,7 @@ namespace UwpToolUpgrader.Model.RemoteClients {
         string Hostname { get; set; }
         string Username { get; set; }
         string Password { get; set; }
+        string HostKeyFingerprint { get; set; }
         int Port { get; set; }
         int MinutesTimeOut { get; set; }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 namespace UwpToolUpgrader.Model.ToolVersion
 {
     public class ToolVersion : UWP3Version
@@ -35,16 +36,16 @@ namespace UwpToolUpgrader.Model.ToolVersion
                 var hasImage = false;
                 if (parts[4].IndexOf("M") >= 0 || parts[4].IndexOf("C") >= 0)
                 {
-                    ValDate = Convert.ToInt32(parts[5]);
-                    ValTime = Convert.ToInt32(parts[6]);
-                    DateTxt = "(" + parts[5] + "." + parts[6] + ")";
+                    ValDate = Convert.ToInt32(parts.ElementAtOrDefault(5));
+                    ValTime = Convert.ToInt32(parts.ElementAtOrDefault(6));
+                    DateTxt = "(" + parts.ElementAtOrDefault(5) + "." + parts.ElementAtOrDefault(6) + ")";
                     hasImage = true;
                 }
                 else
                 {
                     ValDate = Convert.ToInt32(parts[4]);
-                    ValTime = Convert.ToInt32(parts[5]);
-                    DateTxt = "(" + parts[4] + "." + parts[5] + ")";
+                    ValTime = Convert.ToInt32(parts.ElementAtOrDefault(5));
+                    DateTxt = "(" + parts[4] + "." + parts.ElementAtOrDefault(5) + ")";
                 }
 
                 if (hasImage)

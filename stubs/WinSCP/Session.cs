@@ -23,8 +23,9 @@ namespace WinSCP {
             _client = new SftpClient(sessionOptions.HostName, sessionOptions.PortNumber, sessionOptions.UserName, sessionOptions.Password);
             _client.ConnectionInfo.Timeout = Timeout;
             _client.OperationTimeout = Timeout;
-            // No known host key can be given, so a host key is trusted only when any key is accepted.
-            _client.HostKeyReceived += (sender, e) => e.CanTrust = sessionOptions.GiveUpSecurityAndAcceptAnySshHostKey;
+            // The server is trusted only when its host key has the SHA-256 fingerprint given, written as
+            // ssh-keygen -l prints it (SHA256:base64 without padding).
+            _client.HostKeyReceived += (sender, e) => e.CanTrust = sessionOptions.SshHostKeyFingerprint == "SHA256:" + e.FingerPrintSHA256;
             try {
                 _client.Connect();
             }

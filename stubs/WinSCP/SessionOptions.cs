@@ -19,7 +19,7 @@ namespace WinSCP {
         public string UserName { get; set; }
         public string Password { get; set; }
         public int PortNumber { get; set; }
-        public bool GiveUpSecurityAndAcceptAnySshHostKey { get; set; }
+        public string SshHostKeyFingerprint { get; set; }
     }
 
     public class TransferResumeSupport {

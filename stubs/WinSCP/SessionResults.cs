@@ -27,11 +27,11 @@ namespace WinSCP {
     }
 
     public class TransferredFile {
-        public TransferredFile(string fileName) {
-            FileName = fileName;
+        public TransferredFile(string destination) {
+            Destination = destination;
         }
 
-        public string FileName { get; }
+        public string Destination { get; }
     }
 
     public class TransferOperationResult {

@@ -61,6 +61,7 @@ namespace UwpToolUpgrader.Model.RemoteClients.WinScp {
         public string Hostname { get; set; }
         public string Username { get; set; }
         public string Password { get; set; }
+        public string HostKeyFingerprint { get; set; }
         public int Port { get; set; }
         public int MinutesTimeOut { get; set; }
 
@@ -131,7 +132,9 @@ namespace UwpToolUpgrader.Model.RemoteClients.WinScp {
 
             _commandsQueue.Enqueue(cmd);
             _commandEnqueued.Set();
-            _commandProcessed.WaitOne();
+            if (_keepProcessing) {
+                _commandProcessed.WaitOne();
+            }
 
             return cmd.CommandOutput;
         }
@@ -156,8 +159,8 @@ namespace UwpToolUpgrader.Model.RemoteClients.WinScp {
                         }
                     }
                 }
-                catch (Exception) {
-                    // ignored
+                catch (Exception exception) {
+                    _logger.AddLogError($"{GetType().Name} {MethodBase.GetCurrentMethod().Name}", exception);
                 }
                 finally {
                     if (session.Opened) {
@@ -166,6 +169,9 @@ namespace UwpToolUpgrader.Model.RemoteClients.WinScp {
                     session.FileTransferProgress -= OnSessionFileTransferProgress;
                     session.OutputDataReceived -= OnSessionOutputDataReceived;
                     session.Failed -= OnSessionFailed;
+                    // The session is over: callers waiting for a command, or calling later, go on.
+                    _keepProcessing = false;
+                    _commandProcessed.Set();
                 }
             }
         }

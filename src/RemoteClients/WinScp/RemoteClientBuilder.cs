@@ -31,6 +31,11 @@ namespace UwpToolUpgrader.Model.RemoteClients.WinScp {
             return this;
         }
 
+        public RemoteClientBuilder HostKeyFingerprint(string hostKeyFingerprint) {
+            _remoteClient.HostKeyFingerprint = hostKeyFingerprint;
+            return this;
+        }
+
         public RemoteClientBuilder Port(int port) {
             _remoteClient.Port = port;
             return this;

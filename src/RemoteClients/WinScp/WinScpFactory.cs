@@ -12,7 +12,7 @@ namespace UwpToolUpgrader.Model.RemoteClients.WinScp {
                 UserName = remoteClient.Username,
                 Password = remoteClient.Password,
                 PortNumber = remoteClient.Port,
-                GiveUpSecurityAndAcceptAnySshHostKey = true
+                SshHostKeyFingerprint = remoteClient.HostKeyFingerprint
             };
         }
 

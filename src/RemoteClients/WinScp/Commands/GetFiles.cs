@@ -47,7 +47,7 @@ namespace UwpToolUpgrader.Model.RemoteClients.WinScp.Commands
          // a caller assigns another IList, the files are silently not recorded.
          _getFilesOutput.DownloadedLocalFiles.Clear();
          (_getFilesOutput.DownloadedLocalFiles as List<string>)?.AddRange(transferResult.Transfers
-            .Select(p => p.FileName));
+            .Select(p => p.Destination));
       }
 
       internal class GetFilesOutput : ISessionCommandOutputGetFiles
