@@ -91,13 +91,9 @@ namespace UwpToolUpgrader.Model.Tests {
             Assert.Equal("7.2.1.3.M1.201104.153045", $"{milestone}");
             Assert.Equal("M1", milestone.MilestoneReleaseCandidate);
             Assert.True(plain.Valid);
-        }
 
-        [Fact]
-        public void ToolVersionReadsABuildDateWithoutTime() {
-            var plain = new ToolVersion.ToolVersion();
+            // A build date may come without its time.
             plain.UpdateFrom("7.2.0.3.201104");
-            var milestone = new ToolVersion.ToolVersion();
             milestone.UpdateFrom("7.2.1.3.M1.201104");
 
             Assert.Equal("7.2.0.3.201104.010101", $"{plain}");
