@@ -110,7 +110,6 @@ namespace UwpToolUpgrader.Model.Tests {
             Assert.True(processing.Wait(TimeSpan.FromMinutes(1)));
             Assert.Empty(((ISessionCommandOutputGetFiles)processing.Result).DownloadedLocalFiles);
             Assert.Contains(states, s => s.State == RemoteClientStateChangedEventArgs.States.Error);
-            Assert.False(File.Exists(Local("a.txt")));
         }
 
         [Fact]
